@@ -107,6 +107,7 @@ public class ENKUIChapterButton : MonoBehaviour {
     void OnDestroy()
     {
         TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
     }
 	// Use this for initialization
 	void Start () {
@@ -119,6 +120,8 @@ public class ENKUIChapterButton : MonoBehaviour {
          {
              TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
              TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
+             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
          }
 
          // With the lock shown, the gem icons are left as they are.

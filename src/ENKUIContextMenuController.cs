@@ -254,6 +254,8 @@ public class ENKUIContextMenuController : MonoBehaviour
         // Removing before adding keeps a second Start from subscribing twice.
         TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
         TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
 
         JoystickContainer.SetActive(false);
         // The controller starts hidden and is shown by other code.
@@ -311,6 +313,7 @@ public class ENKUIContextMenuController : MonoBehaviour
     void OnDestroy()
     {
         TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
     }
 
     /// <summary>

@@ -83,8 +83,25 @@ public class ENKUIForm : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Writes every ENKUIElement's tracked data to the layout file that LoadUIForm reads.
+    /// </summary>
     public void GenerateUIForm()
     {
+        List<TALTADORElement> elements = new List<TALTADORElement>();
+        foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>())
+        {
+            if (go.GetComponent<ENKUIElement>() != null)
+            {
+                elements.Add(go.GetComponent<ENKUIElement>().mElement);
+            }
+        }
+        string folder = Path.Combine(Application.dataPath, "Resources/GeneratedUI");
+        Directory.CreateDirectory(folder);
+        using (StreamWriter writer = new StreamWriter(Path.Combine(folder, Application.loadedLevelName + ".xml")))
+        {
+            new XmlSerializer(typeof(List<TALTADORElement>)).Serialize(writer, elements);
+        }
     }
 
     void Update()
