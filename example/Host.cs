@@ -65,7 +65,7 @@ public static class Host
                 case "trigger": Find(w[2]).SendMessage(w[1] == "stay" ? "OnTriggerStay" : "OnTriggerExit", Find(w[3]).GetComponent<Collider>()); break;
                 case "call": Call(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
                 case "show": Show(Find(w[1])); return;
-                default: Console.WriteLine("commands: click NAME, key escape, wait SECONDS, slide NAME VALUE, trigger stay|exit SCALER NAME, call NAME METHOD [ARG], show NAME"); return;
+                default: Console.WriteLine("commands: click NAME, key escape, wait SECONDS, slide NAME VALUE, trigger stay|exit SCALER NAME, call NAME METHOD|FIELD [ARG], show NAME"); return;
             }
         }
         catch (Exception e)
@@ -97,18 +97,27 @@ public static class Host
         if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
     }
 
-    /// <summary>Calls a public method of a component of the object, as an inspector-wired event does.</summary>
-    static void Call(GameObject target, string method, string arg)
+    /// <summary>
+    /// Calls a public method of a component of the object, as an inspector-wired event does, or sets
+    /// a public field of it, as the inspector does.
+    /// </summary>
+    static void Call(GameObject target, string member, string arg)
     {
         foreach (Component c in target.GetComponents<Component>())
         {
-            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            if (m == null) continue;
-            Type type = arg == null ? null : m.GetParameters()[0].ParameterType;
-            m.Invoke(c, arg == null ? null : new[] { type == typeof(GameObject) ? Find(arg) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) });
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1));
+            FieldInfo field = c.GetType().GetField(member);
+            if (m != null) m.Invoke(c, arg == null ? null : new[] { Value(arg, m.GetParameters()[0].ParameterType) });
+            else if (field != null && arg != null) field.SetValue(c, Value(arg, field.FieldType));
+            else continue;
             return;
         }
-        throw new ArgumentException(target.name + " has no method " + method);
+        throw new ArgumentException(target.name + " has no method " + member);
+    }
+
+    static object Value(string arg, Type type)
+    {
+        return type == typeof(GameObject) ? Find(arg) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
     static void Show(GameObject target)

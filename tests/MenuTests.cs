@@ -188,16 +188,14 @@ public class MenuTests : GameTest
     {
         Run("call Menu GenerateUIForm");
         Obj("RateButton").transform.position = new Vector3(7f, 7f, 0f);
-        Get<ENKUIForm>("Menu").LoadUI = true;
-        Run("wait 0.1");
+        Run("call Menu LoadUI true", "wait 0.1");
         Assert.Equal(-2f, Obj("RateButton").transform.position.x, 3);
         Assert.Equal(-3f, Obj("RateButton").transform.position.y, 3);
 
         System.IO.Directory.Delete(System.IO.Path.Combine(Application.dataPath, "Resources"), true);
         NewStart();
         Obj("RateButton").transform.position = new Vector3(7f, 7f, 0f);
-        Get<ENKUIForm>("Menu").LoadUI = true;
-        Run("wait 0.1");
+        Run("call Menu LoadUI true", "wait 0.1");
         Assert.Equal(7f, Obj("RateButton").transform.position.x);
     }
 
