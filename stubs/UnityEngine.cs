@@ -34,7 +34,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
-        internal bool m_Kept;
+        internal bool m_Kept, m_Destroyed;
         bool m_Active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
@@ -201,6 +201,7 @@ namespace UnityEngine
             foreach (GameObject g in target.Tree(true).ToArray())
             {
                 s_Objects.Remove(g);
+                g.m_Destroyed = true;
                 foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>()) if (m.m_Awoken) Send(m, "OnDestroy");
             }
             target.transform.SetParent(null);
@@ -214,7 +215,7 @@ namespace UnityEngine
             Send(m, "Awake");
         }
 
-        static bool Alive(MonoBehaviour m) { return m.gameObject.activeInHierarchy && s_Objects.Contains(m.gameObject); }
+        static bool Alive(MonoBehaviour m) { return m.gameObject.activeInHierarchy && !m.gameObject.m_Destroyed; }
 
         public static void Frame()
         {
