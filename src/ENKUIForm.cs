@@ -53,12 +53,13 @@ public class ENKUIForm : MonoBehaviour
     void updateUI()
     {
         // FindObjectsOfTypeAll also returns inactive objects, so hidden elements are placed too.
+        // It returns prefab assets as well; those are in no scene and are skipped.
         GameObject[] all = Resources.FindObjectsOfTypeAll<GameObject>();
         List<ENKUIElement> elements = new List<ENKUIElement>();
 
         foreach (GameObject go in all)
         {
-            if (go.GetComponent<ENKUIElement>() != null)
+            if (go.scene.IsValid() && go.GetComponent<ENKUIElement>() != null)
             {
                 elements.Add(go.GetComponent<ENKUIElement>());
             }
@@ -91,7 +92,7 @@ public class ENKUIForm : MonoBehaviour
         List<TALTADORElement> elements = new List<TALTADORElement>();
         foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>())
         {
-            if (go.GetComponent<ENKUIElement>() != null)
+            if (go.scene.IsValid() && go.GetComponent<ENKUIElement>() != null)
             {
                 elements.Add(go.GetComponent<ENKUIElement>().mElement);
             }

@@ -270,4 +270,12 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.SceneManagement { }
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>A scene; the default one, which prefab assets have, is not valid.</summary>
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool IsValid() { return name != null; }
+    }
+}

@@ -39,6 +39,8 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
         public GameObject gameObject { get { return this; } }
+        /// <summary>The loaded scene: the stand-in builds every object into it and has no prefab assets.</summary>
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene { name = Engine.LoadedScene }; } }
 
         public GameObject(string name)
         {
