@@ -106,8 +106,8 @@ public class ENKUIChapterButton : MonoBehaviour {
 
     void OnDestroy()
     {
-        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= Instance_OnWatchVideoCompleteEvent;
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
     }
 	// Use this for initialization
 	void Start () {
@@ -118,10 +118,10 @@ public class ENKUIChapterButton : MonoBehaviour {
          // restarted Start from subscribing twice.
          if (ChapterIndex > 0)
          {
-             TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-             TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
-             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+             TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= Instance_OnWatchVideoCompleteEvent;
+             TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += Instance_OnWatchVideoCompleteEvent;
+             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
+             TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += Instance_OnPurchaseCompletedEvent;
          }
 
          // With the lock shown, the gem icons are left as they are.

@@ -252,10 +252,10 @@ public class ENKUIContextMenuController : MonoBehaviour
     void Start()
     {
         // Removing before adding keeps a second Start from subscribing twice.
-        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= Instance_OnWatchVideoCompleteEvent;
+        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent += Instance_OnWatchVideoCompleteEvent;
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += Instance_OnPurchaseCompletedEvent;
 
         JoystickContainer.SetActive(false);
         // The controller starts hidden and is shown by other code.
@@ -312,8 +312,8 @@ public class ENKUIContextMenuController : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= new TALTADORUnityAds.OnWatchVideCompleteEventHandler(Instance_OnWatchVideoCompleteEvent);
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORUnityAds.Instance.OnWatchVideoCompleteEvent -= Instance_OnWatchVideoCompleteEvent;
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
     }
 
     /// <summary>

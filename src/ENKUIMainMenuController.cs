@@ -64,14 +64,14 @@ public class ENKUIMainMenuController : MonoBehaviour
 
     void OnDestroy()
     {
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
     }
 
     void Start()
     {
         initMessageBox();
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
-        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += new TALTADORInAppPurchase.OnPurchaseCompletedEventHandler(Instance_OnPurchaseCompletedEvent);
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent -= Instance_OnPurchaseCompletedEvent;
+        TALTADORInAppPurchase.Instance.OnPurchaseCompletedEvent += Instance_OnPurchaseCompletedEvent;
         // Multi-touch stays off in the menu and is switched back on in LoadLevel.
         Input.multiTouchEnabled = false;
         CurrentState = "MainState";

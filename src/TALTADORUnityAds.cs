@@ -7,8 +7,8 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class TALTADORUnityAds
 {
-    public delegate void OnWatchVideCompleteEventHandler(GameObject sender);
-    public event OnWatchVideCompleteEventHandler OnWatchVideoCompleteEvent;
+    public delegate void OnWatchVideoCompleteEventHandler(GameObject sender);
+    public event OnWatchVideoCompleteEventHandler OnWatchVideoCompleteEvent;
 
     static readonly TALTADORUnityAds m_Instance = new TALTADORUnityAds();
     public static TALTADORUnityAds Instance
