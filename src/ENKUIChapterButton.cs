@@ -76,7 +76,6 @@ public class ENKUIChapterButton : MonoBehaviour {
                     break;
             }
 
-            int collected = 0;
             bool completed = true;
 
 
@@ -88,7 +87,6 @@ public class ENKUIChapterButton : MonoBehaviour {
                     completed = false;
                     break;
                 }
-                collected++;
             }
 
             if (!completed)

@@ -207,9 +207,7 @@ public class ENKUIContextMenuController : MonoBehaviour
 
         GameStarted = true;
 
-        TALTADORCameraController cameracontroller = Camera.main.GetComponent<TALTADORCameraController>();
-
-        cameracontroller.pause = false;
+        Camera.main.GetComponent<TALTADORCameraController>().pause = false;
 
 
         GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
@@ -488,8 +486,8 @@ public class ENKUIContextMenuController : MonoBehaviour
         TALTADORLastCheckPoint.Replay = true;
         TALTADORLastCheckPoint.ResetChecks();
 
-        PausePanelUI.gameObject.SetActive(false);
-        JoystickContainer.gameObject.SetActive(true);
+        PausePanelUI.SetActive(false);
+        JoystickContainer.SetActive(true);
 
     }
 
@@ -514,8 +512,8 @@ public class ENKUIContextMenuController : MonoBehaviour
         Application.LoadLevelAsync("LoadScreen");
         TALTADORLoadScreen.IsWinningScreen = false;
 
-        PausePanelUI.gameObject.SetActive(false);
-        JoystickContainer.gameObject.SetActive(true);
+        PausePanelUI.SetActive(false);
+        JoystickContainer.SetActive(true);
         gameObject.SetActive(false);
 
         Time.timeScale = 1;
@@ -587,25 +585,23 @@ public class ENKUIContextMenuController : MonoBehaviour
             if (!TALTADORLoadScreen.LevelName.Contains("Menu") && GameStarted)
 			{
 				// pause the game
-				bool PausePanelUIIsActive = PausePanelUI.activeSelf;
-				if(!PausePanelUIIsActive)
+				if(!PausePanelUI.activeSelf)
 				{
-					PausePanelUI.gameObject.SetActive(true);
-					JoystickContainer.gameObject.SetActive(false);
+					PausePanelUI.SetActive(true);
+					JoystickContainer.SetActive(false);
 					OnPauseButtonClick();
 				}
 				else
 				{
-					PausePanelUI.gameObject.SetActive(false);
-					JoystickContainer.gameObject.SetActive(true);
+					PausePanelUI.SetActive(false);
+					JoystickContainer.SetActive(true);
 					OnContinueButtonClick();
 				}
 			}
 			else if (!TALTADORLoadScreen.LevelName.Contains("Menu") && !GameStarted)
 			{
 				// back to character selection panel
-				bool CharacterInfoPanelIsActive = CharacterInfoPanel.activeSelf;
-				if(CharacterInfoPanelIsActive)
+				if(CharacterInfoPanel.activeSelf)
 				{
 					CharacterInfoPanel.SetActive(false);
 					CharacterSelectionPanel.SetActive(true);

@@ -83,7 +83,6 @@ public class ENKUIMainMenuController : MonoBehaviour
         if (!TALTADORLoadScreen.IsFirstTime)
         {
             ChaptersScrollSnap.StartingScreen = TALTADORLoadScreen.ChapterIndex;
-            int count = 0;
             foreach (Transform child in LevelsPanels.transform)
             {
                 // Panel names count from 1 while ChapterIndex counts from 0, so index 0 matches
@@ -96,7 +95,6 @@ public class ENKUIMainMenuController : MonoBehaviour
                 {
                     child.gameObject.SetActive(false);
                 }
-                count++;
             }
             if (BackFromLevelEvent != null)
             {
@@ -255,7 +253,7 @@ public class ENKUIMainMenuController : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown((KeyCode.Escape)))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // The back key is ignored while layer 0 of the fade animator is in FadeAnim.
             AnimatorStateInfo stateInfo = FadeScreenAnimator.GetCurrentAnimatorStateInfo(0);
