@@ -159,7 +159,7 @@ public class ENKUIChapterButton : MonoBehaviour {
                         break;
              }
 
-             int collected = 0;
+             int gemIndex = 0;
 
              // Gem icons are matched to levels by position: the fifth level in the list lights
              // child "Gem4". The index grows for every level, collected or not, so each level
@@ -170,9 +170,9 @@ public class ENKUIChapterButton : MonoBehaviour {
                  if (gemCount > 0)
                  {
                      // Throws if a child named "Gem" plus the index is missing.
-                     transform.Find("Gem" + collected).gameObject.SetActive(true);
+                     transform.Find("Gem" + gemIndex).gameObject.SetActive(true);
                  }
-                 collected++;
+                 gemIndex++;
              }
 
 

@@ -92,11 +92,11 @@ public class ENKUICharacterButton : MonoBehaviour {
     {
         if (!IsAvailable)
         {
-            foreach (Toggle toggle1 in SelectionButton.group.ActiveToggles())
+            foreach (Toggle toggle in SelectionButton.group.ActiveToggles())
             {
-                if (toggle1 != SelectionButton)
+                if (toggle != SelectionButton)
                 {
-                    previousToggle = toggle1;
+                    previousToggle = toggle;
                     break;
                 }
             }

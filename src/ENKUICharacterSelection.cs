@@ -98,23 +98,23 @@ public class ENKUICharacterSelection : MonoBehaviour {
     /// </summary>
     void switchUIImages(Image[] imgs)
     {
-        foreach (Image sr in imgs)
-            switch (sr.gameObject.name)
+        foreach (Image img in imgs)
+            switch (img.gameObject.name)
             {
 
-                case "body": sr.sprite = getTexture("Body", getCurrentCharacterTextures()); break;
-                case "head": sr.sprite = getTexture("Head", getCurrentCharacterTextures()); break;
-                case "hair": sr.sprite = getTexture("hair", getCurrentCharacterTextures()); break;
-                case "LFoot": sr.sprite = getTexture("LFoot", getCurrentCharacterTextures()); break;
-                case "RFoot": sr.sprite = getTexture("RFoot", getCurrentCharacterTextures()); break;
+                case "body": img.sprite = getTexture("Body", getCurrentCharacterTextures()); break;
+                case "head": img.sprite = getTexture("Head", getCurrentCharacterTextures()); break;
+                case "hair": img.sprite = getTexture("hair", getCurrentCharacterTextures()); break;
+                case "LFoot": img.sprite = getTexture("LFoot", getCurrentCharacterTextures()); break;
+                case "RFoot": img.sprite = getTexture("RFoot", getCurrentCharacterTextures()); break;
 
-                case "RHand": sr.sprite = getTexture("RHand", getCurrentCharacterTextures()); break;
-                case "LHand": sr.sprite = getTexture("LHand", getCurrentCharacterTextures()); break;
-                case "sword1": sr.sprite = getTexture("sword1", getCurrentCharacterTextures()); break;
-                case "FWing": sr.sprite = getTexture("FWing", getCurrentCharacterTextures()); break;
-                case "BWing": sr.sprite = getTexture("BWing", getCurrentCharacterTextures()); break;
+                case "RHand": img.sprite = getTexture("RHand", getCurrentCharacterTextures()); break;
+                case "LHand": img.sprite = getTexture("LHand", getCurrentCharacterTextures()); break;
+                case "sword1": img.sprite = getTexture("sword1", getCurrentCharacterTextures()); break;
+                case "FWing": img.sprite = getTexture("FWing", getCurrentCharacterTextures()); break;
+                case "BWing": img.sprite = getTexture("BWing", getCurrentCharacterTextures()); break;
 
-                case "Cloth": sr.sprite = getTexture("Cloth", getCurrentCharacterTextures()); break;
+                case "Cloth": img.sprite = getTexture("Cloth", getCurrentCharacterTextures()); break;
                 default: break;
             }
 
@@ -264,9 +264,9 @@ public class ENKUICharacterSelection : MonoBehaviour {
     /// The first sprite whose name contains the key wins, so order matters when one key is part of
     /// another sprite's name. Returns null if none match.
     /// </summary>
-    Sprite getTexture(string name, Sprite[] mTextures)
+    Sprite getTexture(string name, Sprite[] textures)
     {
-        foreach (Sprite spr in mTextures)
+        foreach (Sprite spr in textures)
         {
             if (spr.name.Contains(name))
             {

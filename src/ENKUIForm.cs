@@ -67,18 +67,18 @@ public class ENKUIForm : MonoBehaviour
 
         foreach (TALTADORElement dataElement in data)
         {
-            foreach (ENKUIElement ukiElement in elements)
+            foreach (ENKUIElement element in elements)
             {
                 // Matching is by GameObject name. Every element with that name gets the same
                 // position.
-                if (ukiElement.gameObject.name == dataElement.ObjectName)
+                if (element.gameObject.name == dataElement.ObjectName)
                 {
                     Vector3 mp = Camera.main.ViewportToWorldPoint(dataElement.NormalizedScreenPosition);
                     // Only x is scaled, by the longer screen side over 1255. For example,
                     // 1920x1080 gives 1920 / 1255 ≈ 1.53.
                     mp.x *= Mathf.Max(Screen.width, Screen.height) / 1255f;
                     Debug.Log(mp);
-                    ukiElement.gameObject.transform.position = mp;
+                    element.gameObject.transform.position = mp;
                 }
             }
         }

@@ -28,7 +28,7 @@ public class ENKUILoadingCanvas : MonoBehaviour
     /// <summary>
     /// The loading panel stays up for 0.5 s after the fade trigger and is then switched off.
     /// </summary>
-    IEnumerator delayedCameraDeactivate(bool activate)
+    IEnumerator delayedLoadingPanelDeactivate(bool activate)
     {
         yield return new WaitForSeconds(0.5f);
         LoadingPanel.SetActive(activate);
@@ -38,7 +38,7 @@ public class ENKUILoadingCanvas : MonoBehaviour
     {
         m_Camera.SetActive(false);
         anim.SetTrigger("FadeTrigger");
-        StartCoroutine(delayedCameraDeactivate(false));
+        StartCoroutine(delayedLoadingPanelDeactivate(false));
     }
 
     void Awake()
